@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class disableObject : MonoBehaviour
+{
+    [SerializeField]
+    private GameObject obj;
+
+    private void disable()
+    {
+        obj.SetActive(false);
+    } 
+}
