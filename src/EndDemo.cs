@@ -1,0 +1,6 @@
+/// <summary>
+/// Fine della demo: torna al menu come GameOver.
+/// </summary>
+public class EndDemo : GameOver
+{
+}
