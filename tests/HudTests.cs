@@ -146,4 +146,38 @@ public class HudTests
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
     }
+
+    [Fact]
+    public void J15_CluesSheetsAndHintsFillTheDiary()
+    {
+        Engine.Reset("Game");
+        var hud = World.Inventory();
+        Diary d = null;
+        World.Player(Vector3.zero, go => d = BuildDiary(go));
+        var clue = World.Make("Indizio");
+        clue.tag = "Info";
+        clue.transform.position = new Vector3(0, 0, 3);
+        clue.AddComponent<BoxCollider>().isTrigger = true;
+        clue.AddComponent<Text>().text = "La spolverina serve all'organo";
+        clue.On();
+        Engine.Frame();
+
+        World.Walk(KeyCode.W, 0.5f);
+        Assert.Equal("La spolverina serve all'organo", d.right2.transform.Find("Text1Right2").GetComponent<Text>().text);
+        Assert.False(clue.activeSelf);
+        Engine.Run(59);
+        Assert.False(hud.info[10].activeSelf);
+        Engine.Run(1.5f);
+        Assert.True(hud.info[10].activeSelf);
+
+        hud.inventory.AddItem(World.Item("FoglioInfo2"));
+        Assert.True(hud.info[1].activeSelf);
+        Assert.False(hud.canvas.activeSelf);
+        hud.inventory.AddItem(World.Item("Corpo martello"));
+        Assert.True(hud.info[6].activeSelf && hud.lens.activeSelf);
+        hud.inventory.DoorTorch();
+        Assert.True(hud.info[7].activeSelf);
+        Engine.Run(60.5f);
+        Assert.True(hud.info[9].activeSelf);
+    }
 }

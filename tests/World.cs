@@ -83,4 +83,64 @@ static class World
     }
 
     public static GameObject Item(string name, bool active = true) => Make(name, active: active);
+
+    public const int InteractLayer = 8;
+
+    public sealed class Body
+    {
+        public GameObject go;
+        public Camera cam;
+        public GameEvent events;
+        public PlayerController controller;
+        public AudioSource walking, running, crouching;
+    }
+
+    /// <summary>The player as its scene builds it: tagged and named "Player", body, camera, controls, ray.</summary>
+    public static Body Player(Vector3 at, System.Action<GameObject> extra = null)
+    {
+        var b = new Body { go = Make("Player") };
+        b.go.tag = "Player";
+        b.go.transform.position = at;
+        b.go.AddComponent<CapsuleCollider>();
+        var camera = Make("Main Camera", b.go, true);
+        camera.tag = "MainCamera";
+        camera.transform.localPosition = new Vector3(0, 0.61f, 0);
+        b.cam = camera.AddComponent<Camera>();
+        b.go.AddComponent<Player>();
+        b.go.With<PlayerMotor>("cam", b.cam);
+        b.controller = b.go.AddComponent<PlayerController>();
+        b.events = ScriptableObject.CreateInstance<GameEvent>();
+        b.go.With<PlayerBehaviour>("interactionManager", b.events, "mask", (LayerMask)(1 << InteractLayer));
+        b.walking = b.go.Sound(100);
+        b.running = b.go.Sound(100);
+        b.crouching = b.go.Sound(100);
+        b.go.With<MovementSounds>("walkingSound", b.walking, "runningSound", b.running, "crouchWalkingSound", b.crouching);
+        b.go.AddComponent<ConstantForce>();
+        extra?.Invoke(b.go);
+        b.go.On();
+        return b;
+    }
+
+    /// <summary>Something to aim at on the interaction layer, with its listener and an "Interactable" trigger around it.</summary>
+    public static GameEventListener Aimable(GameObject g, GameEvent events, float reach = 3)
+    {
+        g.layer = InteractLayer;
+        var box = g.AddComponent<BoxCollider>();
+        box.size = new Vector3(0.5f, 0.5f, 0.5f);
+        var zone = Make("Zone", g, true);
+        zone.tag = "Interactable";
+        var sphere = zone.AddComponent<SphereCollider>();
+        sphere.isTrigger = true;
+        sphere.radius = reach;
+        return g.With<GameEventListener>("Event", events);
+    }
+
+    /// <summary>Walks with a key held until the time is up.</summary>
+    public static void Walk(KeyCode key, float seconds)
+    {
+        Engine.Press(key);
+        Engine.Run(seconds);
+        Engine.Release(key);
+        Engine.Frame();
+    }
 }
