@@ -74,7 +74,7 @@ public class LoadGame : MonoBehaviour
     /// <returns></returns>
     private GameObject LoadPlayer(SaveData data)
     {
-        return Instantiate(playerLoad, new Vector3(data.MyPlayerData.PositionX, data.MyPlayerData.PositionY, data.MyPlayerData.PositionZ), Quaternion.Euler(data.MyPlayerData.RotationX, data.MyPlayerData.RotationY, data.MyPlayerData.RotationZ));
+        return Instantiate(playerLoad, new Vector3(data.MyPlayerData.PositionX, data.MyPlayerData.PositionY, data.MyPlayerData.PositionZ), new Quaternion(data.MyPlayerData.RotationX, data.MyPlayerData.RotationY, data.MyPlayerData.RotationZ, data.MyPlayerData.RotationW));
     }
 
     /// <summary>

@@ -22,6 +22,7 @@ public class PlayerLoad : MonoBehaviour
         {
             int layerNew = hit.collider.transform.gameObject.layer;
             int layerOld = prevHit.collider.transform.gameObject.layer;
+            if (layerNew != layerOld) switchScene();
         }
     }
 
