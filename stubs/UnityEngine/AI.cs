@@ -9,8 +9,6 @@ namespace UnityEngine.AI
         bool hasPath;
         public float speed { get; set; } = 3.5f;
         public Vector3 destination { get; private set; }
-        public bool isStopped { get; set; }
-        public float remainingDistance => hasPath ? Vector3.Distance(transform.position, destination) : 0;
 
         public bool SetDestination(Vector3 target)
         {
@@ -21,7 +19,7 @@ namespace UnityEngine.AI
 
         internal override void Tick()
         {
-            if (!hasPath || isStopped) return;
+            if (!hasPath) return;
             Vector3 to = destination - transform.position;
             if (to.sqrMagnitude > 1e-8f)
                 transform.rotation = Quaternion.LookRotation(new Vector3(to.x, 0, to.z).sqrMagnitude > 1e-8f ? new Vector3(to.x, 0, to.z) : transform.forward);
@@ -54,6 +52,5 @@ namespace UnityEngine.Playables
         public void SetGenericBinding(Object key, Object value) { if (key != null) bindings[key] = value; }
         public Object GetGenericBinding(Object key) => key != null && bindings.TryGetValue(key, out var v) ? v : null;
         public void Play() { state = PlayState.Playing; }
-        public void Stop() { state = PlayState.Paused; }
     }
 }

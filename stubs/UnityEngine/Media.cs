@@ -23,7 +23,6 @@ namespace UnityEngine
         double startedAt, pausedAt;
         public AudioClip clip;
         public bool loop;
-        public bool playOnAwake;
         public float volume { get => vol; set => vol = Mathf.Clamp01(value); }
         public float time => !playing ? 0 : (float)((paused ? pausedAt : Time.unscaledNow) - startedAt);
         public bool isPlaying => playing && !paused && clip != null && Time.unscaledNow >= startedAt
@@ -50,27 +49,19 @@ namespace UnityEngine
         }
     }
 
-    public sealed class AnimationClip : Object
-    {
-        public float length;
-    }
-
     public sealed class Animation : Behaviour
     {
-        readonly Dictionary<string, double> playingSince = new Dictionary<string, double>();
-        public AnimationClip clip;
-        public bool isPlaying => playingSince.Keys.Any(IsPlaying);
-        public bool Play() => Play(clip != null ? clip.name : "");
+        // The clips have no length here: the one played keeps playing until another is played or Stop.
+        string playing;
+        public bool isPlaying => playing != null;
+        public bool Play() => Play("");
         public bool Play(string animation)
         {
-            playingSince.Clear();
-            playingSince[animation] = Time.now;
+            playing = animation;
             return true;
         }
-        // A clip of unknown length keeps playing until Stop.
-        public bool IsPlaying(string name) => playingSince.TryGetValue(name, out double since)
-            && (clip == null || clip.name != name || clip.length <= 0 || Time.now - since < clip.length);
-        public void Stop() => playingSince.Clear();
+        public bool IsPlaying(string name) => playing == name;
+        public void Stop() { playing = null; }
     }
 
     public struct AnimatorStateInfo { }
@@ -79,7 +70,6 @@ namespace UnityEngine
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     /// <summary>One state whose behaviours (set as the controller asset would) get OnStateEnter once, then OnStateUpdate each frame.</summary>
@@ -88,7 +78,6 @@ namespace UnityEngine
         [SerializeField] StateMachineBehaviour[] behaviours = new StateMachineBehaviour[0];
         bool entered;
         public float speed { get; set; } = 1;
-        public T GetBehaviour<T>() where T : StateMachineBehaviour => behaviours.OfType<T>().FirstOrDefault();
 
         internal override void Tick()
         {
@@ -104,7 +93,6 @@ namespace UnityEngine
     public sealed class Light : Behaviour
     {
         public float intensity { get; set; } = 1;
-        public Color color { get; set; } = Color.white;
     }
 
     public sealed class Shader : Object
@@ -117,11 +105,6 @@ namespace UnityEngine
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public Shader shader { get; set; }
         public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
-        public Material(Material source)
-        {
-            shader = source.shader; name = source.name;
-            foreach (var kv in source.floats) floats[kv.Key] = kv.Value;
-        }
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0;
     }
@@ -131,7 +114,6 @@ namespace UnityEngine
         Material[] mats = new Material[0];
         public bool enabled { get; set; } = true;
         public Material[] materials { get => (Material[])mats.Clone(); set => mats = (Material[])value.Clone(); }
-        public Material[] sharedMaterials { get => (Material[])mats.Clone(); set => mats = (Material[])value.Clone(); }
         public Material material { get => mats.FirstOrDefault(); set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
     }
 

@@ -89,18 +89,13 @@ namespace UnityEngine
     public sealed class Rigidbody : Component
     {
         public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
-        public Vector3 velocity { get; set; }
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
         public void MovePosition(Vector3 p) => transform.position = p;
         public void MoveRotation(Quaternion q) => transform.rotation = q;
     }
 
-    public sealed class ConstantForce : Behaviour
-    {
-        public Vector3 force { get; set; }
-    }
+    public sealed class ConstantForce : Behaviour { }
 
     public struct RaycastHit
     {
@@ -108,7 +103,6 @@ namespace UnityEngine
         public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public static class Physics

@@ -35,7 +35,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => data?.buildIndex ?? -1;
         public bool isLoaded => data != null && data.loaded;
         public bool IsValid() => data != null && data.loaded;
-        public int rootCount => data?.roots.Count ?? 0;
         public GameObject[] GetRootGameObjects() => data?.roots.ToArray() ?? new GameObject[0];
         public static bool operator ==(Scene a, Scene b) => a.data == b.data;
         public static bool operator !=(Scene a, Scene b) => a.data != b.data;

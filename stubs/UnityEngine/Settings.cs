@@ -23,18 +23,15 @@ namespace UnityEngine
     {
         internal static double now, unscaledNow;
         public static float time => (float)now;
-        public static float realtimeSinceStartup => (float)unscaledNow;
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1;
-        public static int frameCount => Engine.frame;
-        internal static void Reset() { now = unscaledNow = 0; deltaTime = 0; unscaledDeltaTime = 0; fixedDeltaTime = 0.02f; timeScale = 1; }
+        internal static void Reset() { now = unscaledNow = 0; deltaTime = 0; fixedDeltaTime = 0.02f; timeScale = 1; }
     }
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         static readonly List<(KeyCode key, bool press)> queued = new List<(KeyCode, bool)>();
         static Vector2 mouse;
         static float scroll;
@@ -44,17 +41,17 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            held.Clear(); down.Clear(); up.Clear(); queued.Clear();
+            held.Clear(); down.Clear(); queued.Clear();
             mouse = pendingMouse = Vector2.zero; scroll = pendingScroll = 0; position = null;
         }
         internal static void Queue(KeyCode key, bool press) => queued.Add((key, press));
         internal static void NextFrame()
         {
-            down.Clear(); up.Clear();
+            down.Clear();
             foreach (var (key, press) in queued)
             {
                 if (press && held.Add(key)) down.Add(key);
-                if (!press && held.Remove(key)) up.Add(key);
+                if (!press) held.Remove(key);
             }
             queued.Clear();
             mouse = pendingMouse; pendingMouse = Vector2.zero;
@@ -63,10 +60,8 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
-        public static bool anyKey => held.Count > 0;
         public static bool anyKeyDown => down.Count > 0;
         public static Vector2 mouseScrollDelta => new Vector2(0, scroll);
         public static Vector3 mousePosition
@@ -83,11 +78,10 @@ namespace UnityEngine
                 case "Mouse X": return mouse.x;
                 case "Mouse Y": return mouse.y;
                 case "Mouse ScrollWheel": return scroll;
-                default: return GetButton(axisName) ? 1 : 0;
+                default: return 0;
             }
         }
 
-        public static bool GetButton(string buttonName) => VirtualButtons.Key(buttonName) is KeyCode k && held.Contains(k);
         public static bool GetButtonDown(string buttonName) => VirtualButtons.Key(buttonName) is KeyCode k && down.Contains(k);
     }
 
@@ -178,8 +172,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
 
         public static void Save()
         {

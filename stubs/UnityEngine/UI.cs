@@ -14,8 +14,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> calls = new List<Delegate>();
-        public int GetPersistentEventCount() => calls.Count;
-        public void RemoveAllListeners() => calls.Clear();
 
         internal UnityEventBase CloneFor(Func<Delegate, Delegate> remap)
         {
@@ -83,7 +81,6 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour
     {
-        public bool interactable { get; set; } = true;
         public virtual void Select()
         {
             if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
@@ -112,15 +109,13 @@ namespace UnityEngine.UI
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         float current;
-        public float minValue { get; set; } = 0;
-        public float maxValue { get; set; } = 1;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
         public float value
         {
             get => current;
             set
             {
-                float v = Mathf.Clamp(value, minValue, maxValue);
+                float v = Mathf.Clamp01(value);
                 if (v == current) return;
                 current = v;
                 onValueChanged.Invoke(v);
