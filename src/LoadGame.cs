@@ -62,7 +62,7 @@ public class LoadGame : MonoBehaviour
         // ricarica le informazioni di pausa pagina del diario
         LoadDiary(data);
 
-        SceneManager.MoveGameObjectToScene(playerLoad, SceneManager.GetSceneAt(data._activeScenes[0]));
+        SceneManager.MoveGameObjectToScene(playerLoad, SceneManager.GetSceneByBuildIndex(data._activeScenes[0]));
 
         SceneManager.UnloadSceneAsync(currentScene);
     }

@@ -56,14 +56,15 @@ public class SceneTests
         Assert.Equal(90f, player.transform.eulerAngles.y, 2);
     }
 
-    /// <summary>Scenes 4 and 2 loaded, the player in 4 turned 90 degrees with a diary note, a safe zone ahead.</summary>
-    static World.Body SavedGame(out SafeZone zone)
+    /// <summary>The scenes loaded in order, the player in the first turned 90 degrees with a diary note, a safe zone ahead.</summary>
+    static World.Body SavedGame(out SafeZone zone, params int[] scenes)
     {
         Engine.Reset(Build);
-        SceneManager.LoadScene(4);
-        Engine.Frame();
-        SceneManager.LoadScene(2, LoadSceneMode.Additive);
-        Engine.Frame();
+        foreach (int scene in scenes)
+        {
+            SceneManager.LoadScene(scene, scene == scenes[0] ? LoadSceneMode.Single : LoadSceneMode.Additive);
+            Engine.Frame();
+        }
         World.Inventory();
         var p = World.Player(new Vector3(0, 0, 0), go => HudTests.BuildDiary(go).manager.SetText("Ho trovato la chiave"));
         p.go.transform.rotation = Quaternion.Euler(0, 90, 0);
@@ -82,7 +83,7 @@ public class SceneTests
     [Fact]
     public void J2_EnteringASafeZoneSavesScenesPlayerAndDiary()
     {
-        var p = SavedGame(out var zone);
+        var p = SavedGame(out var zone, 4, 2);
 
         Assert.False(zone.GetComponent<Collider>().enabled);
         SaveData data;
@@ -109,7 +110,7 @@ public class SceneTests
     [Fact]
     public void J3_LoadingRestoresScenesPlayerPoseAndDiaryAndAMissingSaveChangesNothing()
     {
-        var saved = SavedGame(out _);
+        var saved = SavedGame(out _, 4, 2);
         Vector3 at = saved.go.transform.position;
         var load = Menu(out _);
         load.Load();
@@ -118,9 +119,16 @@ public class SceneTests
         Assert.Equal(new List<int> { 2, 4 }, Loaded());
         var player = GameObject.FindWithTag("Player");
         Assert.Equal("Player(Clone)", player.name);
+        Assert.Equal(2, player.scene.buildIndex);
         Assert.Equal(at, player.transform.position);
         Assert.Equal(90f, player.transform.eulerAngles.y, 1);
         Assert.Equal("Ho trovato la chiave", player.GetComponent<DiaryManager>().GetText().text);
+
+        SavedGame(out _, 2);
+        Menu(out _).Load();
+        Engine.Run(0.5f);
+        Assert.Equal(new List<int> { 2 }, Loaded());
+        Assert.Equal(2, GameObject.FindWithTag("Player").scene.buildIndex);
 
         File.Delete(SaveFile);
         load = Menu(out _);
