@@ -76,7 +76,7 @@ static class Program
         var doorObject = Make("WoodenDoor");
         doorObject.transform.position = new Vector3(0, 0.61f, 2.5f);
         Make("DoorSinglePivot", doorObject).SetActive(true);
-        for (int i = 0; i < 3; i++) doorObject.AddComponent<AudioSource>();
+        for (int i = 0; i < 3; i++) doorObject.AddComponent<AudioSource>().playOnAwake = false;
         var doorListener = Interactable(doorObject, events);
         var door = doorObject.AddComponent<DoorSingle>();
         Engine.Set(door, "requiredItem", key);

@@ -90,6 +90,7 @@ public class AmbientTests
         var spawner = World.Make("Spawner").With<In>("myPrefab", Engine.Prefab("Corvo"));
         spawner.gameObject.On();
         var tip = World.Make("Tip");
+        tip.transform.position = new Vector3(5, 0, 5);
         tip.AddComponent<Canvas>();
         tip.AddComponent<TipsInterface>();
         tip.On();
@@ -115,7 +116,7 @@ public class AmbientTests
 
         Assert.Same(red, Engine.CursorTexture);
         Assert.Same(p.cam, tip.GetComponent<Canvas>().worldCamera);
-        Assert.True(Vector3.Angle(tip.transform.forward, Vector3.forward) < 1);
+        Assert.True(Vector3.Angle(tip.transform.forward, Vector3.left) < 1);
         Engine.Run(1);
         Assert.Equal(2 * Time.time, sky.GetFloat("_Rotation"), 3);
         Assert.Equal(0f, animator.speed);

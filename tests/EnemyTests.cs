@@ -75,6 +75,13 @@ public class EnemyTests
     [Fact]
     public void J19_TheEnemyPatrolsHearsSeesChasesAndCatchesThePlayer()
     {
+        // a game played before: its enemy already met its player
+        Engine.Reset(Build);
+        World.Inventory();
+        World.Player(Vector3.zero);
+        Enemy(Vector3.zero, new Vector3(0, 0, 6)).On();
+        Engine.Run(0.1f);
+
         Engine.Reset(Build);
         World.Inventory();
         var p = World.Player(new Vector3(0, 0, -40));

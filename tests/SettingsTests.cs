@@ -12,7 +12,8 @@ public class SettingsTests
         var torch = torchObj.Sound(100);
         torchObj.With<TorchAudio>("torch", new[] { torch }).gameObject.On();
         var music = World.Make("AudioManager");
-        var source = music.Sound(100);
+        var source = music.Sound(100, playOnAwake: true);
+        source.enabled = false;
         var sliderMusic = World.Make("SliderMusic", active: true).With<Slider>();
         var toggleMusic = World.Make("ToggleMusic", active: true).With<Toggle>();
         var toggleSound = World.Make("ToggleSound", active: true).With<Toggle>();
@@ -29,8 +30,8 @@ public class SettingsTests
         Assert.Equal(0.2f, source.volume, 3);
         Assert.Equal(0.4f, torch.volume, 3);
         Assert.True(torch.isPlaying);
+        Assert.True(source.isPlaying);
 
-        source.Play();
         toggleMusic.isOn = false;
         Assert.False(source.isPlaying);
         Assert.Equal(0, PlayerPrefs.GetInt("music"));
@@ -66,10 +67,12 @@ public class SettingsTests
         PlayerPrefs.SetInt("sound", 0);
         PlayerPrefs.Save();
         var music = World.Make("AudioManager");
-        var source = music.Sound(100);
+        var source = music.Sound(100, playOnAwake: true);
+        source.enabled = false;
         var toggleMusic = World.Make("ToggleMusic", active: true).With<Toggle>();
         var toggleSound = World.Make("ToggleSound", active: true).With<Toggle>();
-        music.With<PlayerSettings>("toggleMusic", toggleMusic, "myAudioMusic", source, "toggleSound", toggleSound);
+        var settings = music.With<PlayerSettings>("toggleMusic", toggleMusic, "myAudioMusic", source, "toggleSound", toggleSound);
+        toggleMusic.onValueChanged.AddListener(_ => settings.ToggleMusic());
         music.On();
 
         Assert.False(source.enabled);
@@ -77,6 +80,9 @@ public class SettingsTests
         Assert.False(toggleSound.isOn);
         source.Play();
         Assert.False(source.isPlaying);
+        toggleMusic.isOn = true;
+        Assert.Equal(1, PlayerPrefs.GetInt("music"));
+        Assert.True(source.isPlaying);
     }
 
     [Fact]

@@ -27,9 +27,11 @@ static class World
 
     public static GameObject On(this GameObject g) { g.SetActive(true); return g; }
 
-    public static AudioSource Sound(this GameObject g, float seconds = 1)
+    /// <summary>An AudioSource with a clip that long; only music plays on awake in the scenes.</summary>
+    public static AudioSource Sound(this GameObject g, float seconds = 1, bool playOnAwake = false)
     {
         var s = g.AddComponent<AudioSource>();
+        s.playOnAwake = playOnAwake;
         s.clip = AudioClip.Create("clip", (int)(seconds * 1000), 1, 1000, false);
         return s;
     }

@@ -179,6 +179,9 @@ namespace UnityEngine
 
         /// <summary>The engine's own per-frame work for a built-in component, after Update.</summary>
         internal virtual void Tick() { }
+
+        /// <summary>The engine's own work when a built-in component becomes active and enabled.</summary>
+        internal virtual void OnActiveAndEnabled() { }
     }
 
     public class MonoBehaviour : Behaviour

@@ -23,6 +23,7 @@ namespace UnityEngine
         double startedAt, pausedAt;
         public AudioClip clip;
         public bool loop;
+        public bool playOnAwake = true;
         public float volume { get => vol; set => vol = Mathf.Clamp01(value); }
         public float time => !playing ? 0 : (float)((paused ? pausedAt : Time.unscaledNow) - startedAt);
         public bool isPlaying => playing && !paused && clip != null && Time.unscaledNow >= startedAt
@@ -37,6 +38,7 @@ namespace UnityEngine
             startedAt = Time.unscaledNow + delay;
         }
         public void Stop() { playing = false; paused = false; }
+        internal override void OnActiveAndEnabled() { if (playOnAwake) Play(); }
         public void Pause()
         {
             if (!playing || paused) return;

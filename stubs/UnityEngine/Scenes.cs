@@ -72,7 +72,7 @@ namespace UnityEngine.SceneManagement
         }
 
         internal static SceneData Target => filling ?? active;
-        internal static IEnumerable<SceneData> AllScenes() => loaded.Append(DontDestroyScene).ToList();
+        internal static IEnumerable<SceneData> AllScenes() => loaded.Append(DontDestroyScene).Where(s => s != null).ToList();
 
         public static int sceneCount => loaded.Count;
         public static Scene GetActiveScene() => active?.Handle ?? default;
