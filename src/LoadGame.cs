@@ -14,11 +14,11 @@ public class LoadGame : MonoBehaviour
         try
         {
             // controllo se c'è un salvataggio, caso negativo non succede nulla
-            if (File.Exists(Application.persistentDataPath + "Save.dat"))
+            if (File.Exists(Path.Combine(Application.persistentDataPath, "Save.dat")))
             {
                 // preparazione per prendere i dati
                 BinaryFormatter bf = new BinaryFormatter();
-                FileStream fs = File.Open(Application.persistentDataPath + "Save.dat", FileMode.Open);
+                using FileStream fs = File.Open(Path.Combine(Application.persistentDataPath, "Save.dat"), FileMode.Open);
                 SaveData data = (SaveData)bf.Deserialize(fs);
                 fs.Close();
 
@@ -32,9 +32,9 @@ public class LoadGame : MonoBehaviour
                 Debug.Log("No save");
             }
         }
-        catch (Exception)
+        catch (Exception e)
         {
-            // don't care
+            Debug.LogException(e);
         }
     }
 

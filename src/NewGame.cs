@@ -28,7 +28,7 @@ public class NewGame : MonoBehaviour
         AsyncOperation asyncLoad = SceneManager.LoadSceneAsync(2, LoadSceneMode.Additive);
         AsyncOperation asyncLoad1 = SceneManager.LoadSceneAsync(3, LoadSceneMode.Additive);
         AsyncOperation asyncLoad2 = SceneManager.LoadSceneAsync(4, LoadSceneMode.Additive);
-        while (!asyncLoad.isDone && !asyncLoad1.isDone && !asyncLoad2.isDone)
+        while (!asyncLoad.isDone || !asyncLoad1.isDone || !asyncLoad2.isDone)
         {
             yield return null;
         }

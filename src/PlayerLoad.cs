@@ -17,8 +17,8 @@ public class PlayerLoad : MonoBehaviour
         // compared.
         prevHit = hit;
         Physics.Raycast(transform.position, new Vector3(0f, -1f, 0f), out hit, Mathf.Infinity);
-        // Both layers are read only when the previous ray hit something.
-        if (prevHit.collider != null)
+        // Both layers are read only when both rays hit something.
+        if (prevHit.collider != null && hit.collider != null)
         {
             int layerNew = hit.collider.transform.gameObject.layer;
             int layerOld = prevHit.collider.transform.gameObject.layer;
@@ -27,7 +27,7 @@ public class PlayerLoad : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads the layer under the player, so a miss leaves no collider to read.
+    /// Reads the layer under the player, so it is called only when the ray hits something.
     /// </summary>
     void switchScene()
     {

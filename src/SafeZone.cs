@@ -108,7 +108,7 @@ public class SafeZone : MonoBehaviour {
 
             BinaryFormatter bf = new BinaryFormatter();
             // File.Create replaces any earlier save.
-            FileStream file = File.Create(Application.persistentDataPath + "Save.dat");
+            FileStream file = File.Create(Path.Combine(Application.persistentDataPath, "Save.dat"));
 
             // Every part is filled in before the single Serialize call.
             SaveScene(data);

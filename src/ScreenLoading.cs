@@ -39,7 +39,8 @@ public class ScreenLoading : MonoBehaviour
         {
             progressBar.fillAmount = gameLevel.progress;
 
-            if (gameLevel.progress >= 0.9f)
+            // la scena 2 trattenuta blocca i caricamenti successivi: la attivo appena è pronta
+            if (asyncLoad.progress >= 0.9f)
             {
                 asyncLoad.allowSceneActivation = true;
             }

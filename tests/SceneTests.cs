@@ -10,7 +10,7 @@ using Xunit;
 public class SceneTests
 {
     static readonly string[] Build = { "Main Menu", "Loading", "Villa", "Palazzo", "Giardino", "QTE", "Stair", "Cripta" };
-    static string SaveFile => Application.persistentDataPath + "Save.dat";
+    static string SaveFile => Path.Combine(Application.persistentDataPath, "Save.dat");
 
     static List<int> Loaded()
     {
@@ -208,6 +208,8 @@ public class SceneTests
         Engine.Reset(Build);
         World.Inventory();
         var p = World.Player(Vector3.zero, go => go.AddComponent<PlayerLoad>());
+        var errors = new List<string>();
+        Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) errors.Add(text); };
         int[] layers = { 0, 13, 9, 14, 0 };
         for (int i = 0; i < layers.Length; i++)
         {
@@ -234,12 +236,13 @@ public class SceneTests
         var slider = World.Make("Slider", active: true).AddComponent<Slider>();
         var text = World.Make("Percent", active: true).AddComponent<Text>();
         area.With<LoadingArea>("loadingScreen", screen, "player", p.go, "slider", slider, "progressText", text, "scena", "Cripta");
-        area.transform.position = p.go.transform.position + new Vector3(0, 0, 2);
+        area.transform.position = p.go.transform.position + new Vector3(0, 0, 4);
         area.AddComponent<BoxCollider>().isTrigger = true;
         area.On();
         Engine.Press(KeyCode.W);
-        for (int i = 0; i < 30 && p.go.activeSelf; i++) Engine.Frame();
+        for (int i = 0; i < 60 && p.go.activeSelf; i++) Engine.Frame();
         Engine.Release(KeyCode.W);
+        Assert.Empty(errors); // past the last floor the ray below hits nothing
         Assert.False(p.go.activeSelf);
         Assert.True(screen.activeSelf);
         Engine.Run(0.2f);

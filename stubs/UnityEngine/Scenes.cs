@@ -131,13 +131,15 @@ namespace UnityEngine.SceneManagement
             Engine.Root(go, scene.data);
         }
 
-        /// <summary>End of frame: loads advance (progress to 0.9, then activation), unloads and plain loads apply.</summary>
+        /// <summary>End of frame: loads advance (progress to 0.9, then activation), unloads and plain loads apply, in order.</summary>
         internal static void Process()
         {
             foreach (var r in requests.ToList())
             {
-                if (r.async && r.op.progress < 0.9f) { r.op.progress = Mathf.Min(0.9f, r.op.progress + 0.3f); continue; }
-                if (r.async && !r.op.allowSceneActivation) continue;
+                // As in Unity, a load held with allowSceneActivation off stalls every request behind it.
+                bool held = r.async && !r.op.allowSceneActivation;
+                if (r.async && r.op.progress < 0.9f) { r.op.progress = Mathf.Min(0.9f, r.op.progress + 0.3f); if (held) break; continue; }
+                if (held) break;
                 requests.Remove(r);
                 if (r.unload != null) Unload(r.unload);
                 else Load(r.buildIndex, r.mode);
