@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -72,7 +73,7 @@ public class DialogueManager : MonoBehaviour {
             if (command[0] == "D") {
                 string[] dialogueText = command[1].Split(new char[] { '_' });
                 string text = dialogueText[0];
-                float timeToWait = float.Parse(dialogueText[1]);
+                float timeToWait = float.Parse(dialogueText[1], CultureInfo.InvariantCulture);
                 numLine = int.Parse(dialogueText[2]) - 1;
 
                 dialogueBox.GetComponent<Text>().text = text;

@@ -114,8 +114,8 @@ public class EnigmaButtons : MonoBehaviour
         }
 
         // A button already in the buffer is ignored, so the same button can't be entered twice
-        // before the buffer is cleared.
-        if (!tmpButtons.Contains(b))
+        // before the buffer is cleared; so is any press while a full buffer waits to be emptied.
+        if (!tmpButtons.Contains(b) && tmpButtons[index] == null)
         {
             startAnimation(b);
             tmpButtons[index] = b;
@@ -200,10 +200,10 @@ public class EnigmaButtons : MonoBehaviour
     {
         yield return new WaitForSeconds(0.3f);
         // The press index was already zeroed, and the buffer only empties after the delay, so a
-        // press made in that 0.3 s is ignored if its button is still in the buffer.
+        // press made in that 0.3 s is ignored.
         for (int i = 0; i < buttons1.Length; i++)
         {
-            coroutine = StartCoroutine(st_animation(tmpButtons[i], false));
+            if (standardAnimation) coroutine = StartCoroutine(st_animation(tmpButtons[i], false));
             tmpButtons[i] = null;
         }
     }

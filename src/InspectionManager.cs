@@ -215,6 +215,8 @@ public class InspectionManager : MonoBehaviour
         else
         {
             inspectedObject.SetActive(true);
+            ogRotation = inspectedObject.transform.rotation;
+            ogScale = inspectedObject.transform.localScale;
         }
     }
 }

@@ -92,8 +92,9 @@ public class InventoryUIManager : MonoBehaviour
                 it_obj.transform.SetParent(keyList.transform);
                 it_obj.transform.localScale = new Vector3(1f, 1f, 1f);
             }
-            // A fade coroutine starts for each item held, but only the last one is stored for
-            // stopping later.
+            // A fade coroutine starts for each item held and stops the one before, so only the
+            // last one, stored for stopping later, runs.
+            if (currentCoroutine != null) StopCoroutine(currentCoroutine);
             currentCoroutine = StartCoroutine(FadeImage(true));
         }
     }

@@ -44,6 +44,7 @@ public class LookAt : MonoBehaviour
         pCamera = player.transform.GetChild(0).gameObject;
 
         // At most timeToLook*100 steps about 0.01 s apart, e.g. 2 gives 200 steps.
+        float startSpeed = rotationSpeed;
         for(int i = 0; i < timeToLook * 100; i++){
             //Rotazione personaggio
             Quaternion originalLookRotation = Quaternion.LookRotation(target.position - player.transform.position);
@@ -62,10 +63,11 @@ public class LookAt : MonoBehaviour
             //Se non cambia lo frenatura giusta, quindi sta nel target (non sfasiamento)
             if(lastRotation == player.transform.rotation)
                 break;
-            // Speed grows by 10% each step and is never reset, so a later run starts faster. The
-            // loop ends early once the body rotation stops changing.
+            // Speed grows by 10% each step and is reset after the loop, so every run starts alike.
+            // The loop ends early once the body rotation stops changing.
             yield return new WaitForSeconds(0.01f);
         }
+        rotationSpeed = startSpeed;
         
         // Disables this component only; the coroutine itself still runs to its end.
         if(disableAtEnd)

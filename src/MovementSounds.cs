@@ -70,6 +70,11 @@ public class MovementSounds : MonoBehaviour
 
             }
         }
+        else if (currentSound != null)
+        {
+            currentSound.Stop();
+            currentSound = null;
+        }
     }
 
 }

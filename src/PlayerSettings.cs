@@ -41,7 +41,7 @@ public class PlayerSettings : MonoBehaviour
             {
                     if (this.name == "AudioManager2") { myAudioMusic.volume = PlayerPrefs.GetFloat("volumeMusic") * 0.05f; myAudioMusic.PlayDelayed(2f); }
                     if (this.name == "AudioManager") { myAudioMusic.volume = PlayerPrefs.GetFloat("volumeMusic") * 0.2f; }
-                    myAudioMusic.Play();
+                    if (this.name != "AudioManager2") myAudioMusic.Play();
                 toggleMusic.isOn = true;
             }
         }

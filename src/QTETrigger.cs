@@ -10,6 +10,7 @@ public class QTETrigger : MonoBehaviour
         if(QTEContainer == null)
         {
             Debug.Log("QTEContainer not found");
+            return;
         }
         else
         {

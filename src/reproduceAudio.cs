@@ -11,7 +11,7 @@ public class reproduceAudio : MonoBehaviour
     /// </summary>
     private void OnTriggerEnter(Collider other) {
         if (other.gameObject.tag == "Player"){
-            sound = GetComponent<AudioSource>();
+            if (sound == null) sound = GetComponent<AudioSource>();
             sound.Play();
         }
             
@@ -19,7 +19,7 @@ public class reproduceAudio : MonoBehaviour
 
     private void OnTriggerExit(Collider other) {
          if (other.gameObject.tag == "Player"){
-            sound = GetComponent<AudioSource>();
+            if (sound == null) sound = GetComponent<AudioSource>();
             sound.Stop();
         }
             

@@ -36,8 +36,8 @@ public class AmbientTests
         organ.AddComponent<AudioSwitch>();
         organ.On();
         var choir = Zone("Coro", 6);
-        var choirSound = choir.Sound(100);
-        choir.AddComponent<reproduceAudio>();
+        var choirSound = World.Make("Altoparlante", active: true).Sound(100);
+        choir.With<reproduceAudio>("sound", choirSound);
         choir.On();
         Engine.Frame();
 

@@ -206,5 +206,15 @@ public class PlayTests
         World.Tap(KeyCode.Q);
         Assert.False(canvas.gameObject.activeSelf);
         Assert.True(p.controller.enabled);
+
+        // another item in between: the key's copy still goes back to its own scale
+        var candle = Key(p, "Candela", new Vector3(0, 5, 0), 0.8f);
+        candle.tag = "Candela";
+        Engine.Run(0.1f);
+        candle.GetComponent<Item>().Inspect();
+        World.Tap(KeyCode.Escape);
+        key.GetComponent<Item>().Inspect();
+        World.Tap(KeyCode.Escape);
+        Assert.Equal(0.5f, copy.localScale.x, 3);
     }
 }

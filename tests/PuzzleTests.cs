@@ -36,6 +36,7 @@ public class PuzzleTests
         Engine.Frame();
         Assert.True(b3.transform.position.z > 0);
         enigma.buttonPressed(b1);
+        enigma.buttonPressed(b2); // before the buttons rise again
         Engine.Run(1);
         Assert.Empty(fired);
         Assert.Equal(0f, b3.transform.position.z, 3);
@@ -49,6 +50,19 @@ public class PuzzleTests
         enigma.buttonPressed(b2);
         Assert.Equal(new[] { "two", "one" }, fired);
         Assert.True(open.isPlaying);
+
+        // without the standard animation the buttons neither move nor sound
+        var plain = World.Make("EnigmaPlain");
+        plain.Sound();
+        var silent = plain.Sound();
+        var still = plain.With<EnigmaButtons>("buttons1", new[] { b1, b2 });
+        plain.On();
+        Engine.Run(1);
+        still.buttonPressed(b2);
+        still.buttonPressed(b1);
+        Engine.Run(0.5f);
+        Assert.False(silent.isPlaying);
+        Assert.Equal(0f, b1.transform.position.z, 3);
     }
 
     [Fact]
@@ -124,6 +138,7 @@ public class PuzzleTests
         string text = "";
         int pos = 0;
         Assert.Equal('7', digits.Validate(ref text, ref pos, '7'));
+        Assert.Equal("7", text);
         Assert.Equal(1, pos);
         Assert.Equal((char)0, digits.Validate(ref text, ref pos, 'x'));
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Playables;
@@ -19,6 +20,8 @@ public class StoryTests
     [Fact]
     public void J17_ADialogueFilePlaysTimedLinesAndWaitsForAChoice()
     {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("it-IT"); // the file's 1.5 s stays 1.5 where commas are decimal
         Engine.Reset(Build);
         World.Inventory();
         var p = Player();
@@ -69,6 +72,7 @@ public class StoryTests
         Assert.True(SceneManager.GetSceneByBuildIndex(5).isLoaded);
         Engine.Run(1);
         Assert.True(music.volume <= 0.1f);
+        CultureInfo.CurrentCulture = culture;
     }
 
     [Fact]

@@ -9,12 +9,13 @@ namespace TMPro
     public class TMP_DigitValidator : TMP_InputValidator
     {
         /// <summary>
-        /// Returning (char)0 rejects the keystroke. A digit is kept and moves the caret one place.
+        /// Returning (char)0 rejects the keystroke. A digit is appended and moves the caret one place.
         /// </summary>
         public override char Validate(ref string text, ref int pos, char ch)
         {
             if (ch >= '0' && ch <= '9')
             {
+                text += ch;
                 pos += 1;
                 return ch;
             }
