@@ -41,8 +41,8 @@ public class DoorDouble : EnvironmentObject
             pivotSx = gameObject.transform.Find("DoorSinglePivot_Left");
         }
 
-        // Euler angles read back in the range 0 to 360, so a leaf authored at a negative angle
-        // starts with a large accumulated rotation.
+        // Euler angles read back in the range 0 to 360; the left leaf opens toward negative angles,
+        // so its rotation so far is 360 minus its angle.
         if (pivotDx.localEulerAngles.y > 0)
         {
             totalRotationDx = pivotDx.localEulerAngles.y;
@@ -51,7 +51,7 @@ public class DoorDouble : EnvironmentObject
 
         if (pivotSx.localEulerAngles.y > 0)
         {
-            totalRotationSx = pivotSx.localEulerAngles.y;
+            totalRotationSx = 360 - pivotSx.localEulerAngles.y;
         }
 
         // The door counts as open if either leaf starts past openDegree, for example 70 against
@@ -138,6 +138,7 @@ public class DoorDouble : EnvironmentObject
         }
 
         open = true;
+        portaCoroutine = null;
     }
     public IEnumerator Closing()
     {
@@ -171,6 +172,7 @@ public class DoorDouble : EnvironmentObject
         }
 
         open = false;
+        portaCoroutine = null;
     }
 
     void OnTriggerEnter(Collider other)
@@ -184,6 +186,7 @@ public class DoorDouble : EnvironmentObject
             // Infinity keeps OnTriggerStay from opening the door before the first distance sample,
             // which arrives after 0.1 seconds.
             range = Mathf.Infinity;
+            if (coroutine != null) StopCoroutine(coroutine);
             coroutine = CheckEnemyDistance();
             StartCoroutine(coroutine);
         }
@@ -193,8 +196,7 @@ public class DoorDouble : EnvironmentObject
     {
         if (other.tag == "Enemy")
         {
-            // Only the most recently started check is stopped; an earlier one from a second enemy
-            // keeps running.
+            // Each entry stops the check before it, so only the most recent one runs.
             StopCoroutine(coroutine);
         }
     }
@@ -222,8 +224,7 @@ public class DoorDouble : EnvironmentObject
     }
 
     /// <summary>
-    /// Opens only if closed and no swing has ever been started, because portaCoroutine is never
-    /// cleared once a swing finishes.
+    /// Opens only if closed and no swing is running; portaCoroutine is cleared when a swing ends.
     /// </summary>
     public void ExecuteOwnActionB()
     {

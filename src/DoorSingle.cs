@@ -43,7 +43,7 @@ public class DoorSingle : EnvironmentObject
 
         if (pivot.localEulerAngles.y > 0)
         {
-            totalRotation = pivot.localEulerAngles.y;
+            totalRotation = 360 - pivot.localEulerAngles.y; // it opens toward negative angles
         }
 
         if (totalRotation > openDegree)
@@ -172,6 +172,7 @@ public class DoorSingle : EnvironmentObject
         }
 
         open = true;
+        portaCoroutine = null;
 
         // The hint is stopped only after the first full opening of this named door.
         if (this.name == "WoodenDoorFancyEnigma" && FirstLookOpen)
@@ -200,6 +201,7 @@ public class DoorSingle : EnvironmentObject
         }
 
         open = false;
+        portaCoroutine = null;
     }
     void OnTriggerEnter(Collider other)
     {
@@ -209,6 +211,7 @@ public class DoorSingle : EnvironmentObject
             Enemy = other.gameObject;
             Debug.Log("Enemy in range");
             range = Mathf.Infinity;
+            if (coroutine != null) StopCoroutine(coroutine);
             coroutine = CheckEnemyDistance();
             StartCoroutine(coroutine);
             
@@ -247,8 +250,7 @@ public class DoorSingle : EnvironmentObject
     }
 
     /// <summary>
-    /// Enemy-driven opening; it never closes the door and works only before any swing has been
-    /// started.
+    /// Enemy-driven opening; it never closes the door and works only while no swing is running.
     /// </summary>
     public void ExecuteOwnActionB()
     {

@@ -144,6 +144,7 @@ public class DoorSingleAssi : EnvironmentObject
         
         // Mark the door as open
         open = true;
+        portaCoroutine = null;
     }
 
     public IEnumerator Closing()
@@ -167,6 +168,7 @@ public class DoorSingleAssi : EnvironmentObject
 
         // Mark the door as closed
         open = false;
+        portaCoroutine = null;
     }
 
     private void OnTriggerEnter(Collider other)
@@ -178,6 +180,7 @@ public class DoorSingleAssi : EnvironmentObject
             Enemy = other.gameObject;
             Debug.Log("Enemy in range");
             range = Mathf.Infinity;
+            if (coroutine != null) StopCoroutine(coroutine);
             coroutine = CheckEnemyDistance();
             StartCoroutine(coroutine);
         }

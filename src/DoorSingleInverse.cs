@@ -130,6 +130,7 @@ public class DoorSingleInverse : EnvironmentObject
         }
 
         open = true;
+        portaCoroutine = null;
 
         if (this.name == "WoodenDoorFancyEnigma" && FirstLookOpen)
         {
@@ -158,6 +159,7 @@ public class DoorSingleInverse : EnvironmentObject
         }
 
         open = false;
+        portaCoroutine = null;
     }
     /// <summary>
     /// The range resets to 5 on every entry; an enemy must come within that distance to open the
@@ -171,6 +173,7 @@ public class DoorSingleInverse : EnvironmentObject
             Enemy = other.gameObject;
             Debug.Log("Enemy in range");
             range = Mathf.Infinity;
+            if (coroutine != null) StopCoroutine(coroutine);
             coroutine = CheckEnemyDistance();
             StartCoroutine(coroutine);
             
@@ -209,7 +212,7 @@ public class DoorSingleInverse : EnvironmentObject
     }
 
     /// <summary>
-    /// Opens only if closed and no swing has ever been started.
+    /// Opens only if closed and no swing is running.
     /// </summary>
     public void ExecuteOwnActionB()
     {

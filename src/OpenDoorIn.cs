@@ -66,6 +66,7 @@ public class OpenDoorIn : MonoBehaviour
                 transform.localRotation = Quaternion.Euler(0f, i, 0f);
                 yield return new WaitForSeconds(0f);
             }
+            transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
             // The close sound plays only after the swing has ended, unlike the open sound.
             if (PlayerPrefs.GetInt("sound") > 0)
             {

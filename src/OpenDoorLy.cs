@@ -66,7 +66,8 @@ public class OpenDoorLy : MonoBehaviour
                 transform.localRotation = Quaternion.Euler(0f, i, 0f);
                 yield return new WaitForSeconds(0f);
             }
-            // The close sound starts once the door is back near 0.
+            transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
+            // The close sound starts once the door is back at 0.
             if (PlayerPrefs.GetInt("sound") > 0)
             {
                 closeDoorNoise.volume = PlayerPrefs.GetFloat("volumeMusic");

@@ -66,6 +66,7 @@ public class OpenDoorRy : MonoBehaviour
                 transform.localRotation = Quaternion.Euler(0f, -i, 0f);
                 yield return new WaitForSeconds(0f);
             }
+            transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
             // The close sound plays after the door has returned.
             if (PlayerPrefs.GetInt("sound") > 0)
             {

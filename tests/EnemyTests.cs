@@ -112,6 +112,34 @@ public class EnemyTests
         Assert.Equal(2f, agent.speed);
         Assert.Contains(agent.destination, new[] { new Vector3(0, 0, 6), new Vector3(6, 0, 6) });
 
+        // doors the player has opened and shut once open when an enemy comes near
+        float z = 30;
+        foreach (var pivots in new[] { new[] { "DoorSinglePivot" }, new[] { "DoorSinglePivot_Right", "DoorSinglePivot_Left" } })
+        {
+            var door = World.Make("Porta");
+            door.transform.position = new Vector3(30, 0, z);
+            foreach (var pivot in pivots) World.Make(pivot, door, true);
+            door.Sound(); door.Sound(); door.Sound();
+            var reach = door.AddComponent<SphereCollider>();
+            reach.isTrigger = true;
+            reach.radius = 6;
+            var text = new object[] { "text", World.Make("Text", active: true).AddComponent<Text>() };
+            EnvironmentObject script = pivots.Length == 1 ? door.With<DoorSingle>(text) : door.With<DoorDouble>(text);
+            door.On();
+            script.Interact();
+            Engine.Run(4);
+            script.Interact();
+            Engine.Run(4);
+            Enemy(new Vector3(20, 0, z), new Vector3(30, 0, z)).On();
+            Engine.Run(2);
+            float angle = door.transform.Find(pivots[0]).localEulerAngles.y;
+            Assert.True(angle < 1 || angle > 359, pivots[0]);
+            Engine.Run(3);
+            angle = door.transform.Find(pivots[0]).localEulerAngles.y;
+            Assert.True(angle > 20 && angle < 340, pivots[0]);
+            z += 30;
+        }
+
         p.go.transform.position = enemy.transform.position + enemy.transform.forward * 8;
         Engine.Run(0.2f);
         Assert.Equal(6f, agent.speed);
@@ -119,21 +147,6 @@ public class EnemyTests
         Engine.Run(1.5f);
         Assert.True(q.canvas.activeSelf);
         Assert.True(q.qte.gameObject.activeSelf);
-
-        var door = World.Make("Porta");
-        door.transform.position = new Vector3(30, 0, 0);
-        World.Make("DoorSinglePivot", door, true);
-        door.Sound(); door.Sound(); door.Sound();
-        var reach = door.AddComponent<SphereCollider>();
-        reach.isTrigger = true;
-        reach.radius = 6;
-        door.With<DoorSingle>();
-        door.On();
-        Enemy(new Vector3(20, 0, 0), new Vector3(30, 0, 0)).On();
-        Engine.Run(2);
-        Assert.False(door.GetComponent<DoorSingle>().DoorIsOpen());
-        Engine.Run(1.5f);
-        Assert.True(door.GetComponent<DoorSingle>().DoorIsOpen());
     }
 
     [Fact]
