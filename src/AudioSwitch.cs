@@ -13,7 +13,7 @@ public class AudioSwitch : MonoBehaviour
     private void OnTriggerEnter(Collider other) {
         if (other.gameObject.tag == "Player") {
             if (entra) {
-                sound = GetComponent<AudioSource>();
+                if (sound == null) sound = GetComponent<AudioSource>();
                 if (PlayerPrefs.GetInt("sound") == 1) {
                     sound.volume = PlayerPrefs.GetFloat("volumeMusic");
                     sound.Play();

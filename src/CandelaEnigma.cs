@@ -11,7 +11,7 @@ public class CandelaEnigma : MonoBehaviour
     [SerializeField] private UnityEvent rewardFinale;
     private void Awake()
     {
-        torchNoise = GetComponent<AudioSource>();
+        if (torchNoise == null) torchNoise = GetComponent<AudioSource>();
     }
 
     public void TryCandela()

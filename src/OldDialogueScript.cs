@@ -28,7 +28,7 @@ public class OldDialogueScript : MonoBehaviour
     // Start is called before the first frame update
     void Start(){
         player = GameObject.FindWithTag("Player");
-        sadMusic = GetComponent<AudioSource>();
+        if (sadMusic == null) sadMusic = GetComponent<AudioSource>();
     }
 
     IEnumerator ShowDialogue(){
