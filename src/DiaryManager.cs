@@ -157,11 +157,11 @@ public class DiaryManager : MonoBehaviour {
     }
 
     public void FindInActiveObjectByName() {
-        // FindObjectsOfTypeAll also returns inactive objects and assets; hideFlags 0 keeps only
+        // FindObjectsOfTypeAll also returns inactive objects and assets; HideFlags.None keeps only
         // normal scene objects. Names 3 to 5 match but are ignored.
-        Transform[] objs = Resources.FindObjectsOfTypeAll<Transform>() as Transform[];
+        Transform[] objs = Resources.FindObjectsOfTypeAll<Transform>();
         for (int i = 0; i < objs.Length; i++) {
-            if (objs[i].hideFlags == 0) {
+            if (objs[i].hideFlags == HideFlags.None) {
                 if (objs[i].name == "ImageLeft1") {
                     ImageLeft1 = objs[i].gameObject;
                 } else if (objs[i].name == "ImageLeft2") {
