@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 
 /// <summary>
-/// Single door with three sounds and door text that tracks its state through k.
+/// Single door with three sounds and door text that tracks its state through doorTextState.
 /// </summary>
 public class DoorSingle : EnvironmentObject
 {
@@ -27,7 +27,7 @@ public class DoorSingle : EnvironmentObject
 
 
 
-    int k;
+    int doorTextState;
 
     private Transform pivot;
     private bool open;
@@ -75,30 +75,31 @@ public class DoorSingle : EnvironmentObject
     }
 
     /// <summary>
-    /// Restores the door text from k: 0 is the first prompt, 1 locked, 2 blank.
+    /// Restores the door text from doorTextState: 0 is the first prompt, 1 locked, 2 blank.
     /// </summary>
     public void ResumeText()
     {
-        if (k == 0)
+        if (doorTextState == 0)
         {
             doorText.text = "[E] Prova ad aprire";
         }
-        if (k == 1)
+        if (doorTextState == 1)
         {
             doorText.text = "Porta bloccata";
         }
-        if (k == 2)
+        if (doorTextState == 2)
         {
             doorText.text = "";
         }
 
     }
     /// <summary>
-    /// Any successful interaction sets k to 2, so ResumeText shows empty text from then on.
+    /// Any successful interaction sets doorTextState to 2, so ResumeText shows empty text from then
+    /// on.
     /// </summary>
     protected override void ExecuteOwnAction()
     {
-        k = 2;
+        doorTextState = 2;
         text.text = "";
         if (enabled)
         {
@@ -146,7 +147,7 @@ public class DoorSingle : EnvironmentObject
             
             text.text = "Porta bloccata";
             // Records the locked message so ResumeText can show it again later.
-            k = 1;
+            doorTextState = 1;
         }
     }
 

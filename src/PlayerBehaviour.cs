@@ -25,13 +25,13 @@ public class PlayerBehaviour : MonoBehaviour
     {
         // Both keys are parsed from PlayerPrefs every frame, so rebinding applies without a
         // restart.
-        KeyCode kcMyTorch = (KeyCode)Enum.Parse(typeof(KeyCode), PlayerPrefs.GetString("Ispezione"));
+        KeyCode kcIspezione = (KeyCode)Enum.Parse(typeof(KeyCode), PlayerPrefs.GetString("Ispezione"));
         if (Input.GetKeyDown((KeyCode)Enum.Parse(typeof(KeyCode),PlayerPrefs.GetString("Interazione")))) //se l'utente preme il tasto di interazione
         {
             interactionManager.RaiseInteract(); //alza il segnale di interazione
         }
 
-        if (Input.GetKeyDown(kcMyTorch)) //se l'utente preme il tasto di ispezione
+        if (Input.GetKeyDown(kcIspezione)) //se l'utente preme il tasto di ispezione
         {
             interactionManager.RaiseInspection(); //alza il segnale di ispezione
         }
