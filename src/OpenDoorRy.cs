@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Mirror of the previous door: it swings toward -95 degrees around local y on E.
+/// Mirror of OpenDoorLy: it swings toward -95 degrees around local y on E.
 /// </summary>
 public class OpenDoorRy : MonoBehaviour
 {
