@@ -15,7 +15,7 @@ public class AmbientTests
     }
 
     [Fact]
-    public void J23_AmbientSoundsFollowTheSettingsAndThePlayer()
+    public void AmbientSoundsFollowTheSettingsAndThePlayer()
     {
         Engine.Reset("Menu", "Intro", "Villa");
         PlayerPrefs.SetInt("sound", 1);
@@ -82,7 +82,7 @@ public class AmbientTests
     }
 
     [Fact]
-    public void J24_WorldDetailsSpawnTurnLightAndAnimate()
+    public void WorldDetailsSpawnTurnLightAndAnimate()
     {
         Engine.Reset("Menu", "Intro", "Villa");
         World.Inventory();

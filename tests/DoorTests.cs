@@ -18,7 +18,7 @@ public class DoorTests
     static float Angle(Component door, string pivot = "DoorSinglePivot") => door.transform.Find(pivot).localEulerAngles.y;
 
     [Fact]
-    public void J13_ALockedDoorHintsAndTheKeySwingsItOpenAndShut()
+    public void ALockedDoorHintsAndTheKeySwingsItOpenAndShut()
     {
         Engine.Reset("Game");
         PlayerPrefs.SetInt("sound", 1);
@@ -82,7 +82,7 @@ public class DoorTests
     }
 
     [Fact]
-    public void J14_DoorsAndDrawersUnderTheCursorOpenAndCloseOnTheirKey()
+    public void DoorsAndDrawersUnderTheCursorOpenAndCloseOnTheirKey()
     {
         var doors = new (Type type, float angle)[] { (typeof(OpenDoorIn), 75), (typeof(OpenDoorLy), 95), (typeof(OpenDoorRy), 265) };
         foreach (var (type, angle) in doors)

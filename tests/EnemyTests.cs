@@ -73,7 +73,7 @@ public class EnemyTests
     static KeyCode Shown(QuickTimeEvent qte) => qte.QTEGen == 1 ? KeyCode.E : qte.QTEGen == 2 ? KeyCode.R : KeyCode.T;
 
     [Fact]
-    public void J19_TheEnemyPatrolsHearsSeesChasesAndCatchesThePlayer()
+    public void TheEnemyPatrolsHearsSeesChasesAndCatchesThePlayer()
     {
         // a game played before: its enemy already met its player
         Engine.Reset(Build);
@@ -150,7 +150,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void J20_PressingTheKeysShownWinsAndWrongKeysLose()
+    public void PressingTheKeysShownWinsAndWrongKeysLose()
     {
         Engine.Reset(Build);
         SceneManager.LoadScene(5, LoadSceneMode.Additive);
@@ -199,7 +199,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void J20_TheTimerRunningOutEndsTheGame()
+    public void TheTimerRunningOutEndsTheGame()
     {
         Engine.Reset(Build);
         World.Inventory();

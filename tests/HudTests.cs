@@ -6,7 +6,7 @@ using Xunit;
 public class HudTests
 {
     [Fact]
-    public void J11_InventoryKeyShowsHeldItemsThenFadesAndCloses()
+    public void InventoryKeyShowsHeldItemsThenFadesAndCloses()
     {
         Engine.Reset("Game");
         var hud = World.Inventory();
@@ -77,7 +77,7 @@ public class HudTests
     }
 
     [Fact]
-    public void J15_DiaryKeyOpensTheRememberedPageAndStopsTime()
+    public void DiaryKeyOpensTheRememberedPageAndStopsTime()
     {
         Engine.Reset("Game");
         World.Make("Keys").With<InputKeySettings>().gameObject.On();
@@ -112,7 +112,7 @@ public class HudTests
     }
 
     [Fact]
-    public void J16_EscapeOpensAndClosesThePauseMenu()
+    public void EscapeOpensAndClosesThePauseMenu()
     {
         Engine.Reset("Game");
         World.Make("Keys").With<InputKeySettings>().gameObject.On();
@@ -148,7 +148,7 @@ public class HudTests
     }
 
     [Fact]
-    public void J15_CluesSheetsAndHintsFillTheDiary()
+    public void CluesSheetsAndHintsFillTheDiary()
     {
         Engine.Reset("Game");
         var hud = World.Inventory();

@@ -13,7 +13,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J8_WalkRunCrouchAndLook()
+    public void WalkRunCrouchAndLook()
     {
         Start();
         World.Inventory();
@@ -52,7 +52,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J9_AimingRegistersTheTargetAndKeysRaiseItsEvents()
+    public void AimingRegistersTheTargetAndKeysRaiseItsEvents()
     {
         Start();
         World.Inventory();
@@ -110,7 +110,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J10_PickingAnItemOrASoulRecordsItAndHidesIt()
+    public void PickingAnItemOrASoulRecordsItAndHidesIt()
     {
         Start();
         var hud = World.Inventory();
@@ -146,7 +146,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J12_InspectingShowsAScaledCopyThatTurnsAndZoomsUntilEscape()
+    public void InspectingShowsAScaledCopyThatTurnsAndZoomsUntilEscape()
     {
         Start();
         World.Inventory();

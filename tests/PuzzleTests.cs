@@ -14,7 +14,7 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void J18_ButtonCombinationsRewardTheFirstMatchAndResetOnAWrongOne()
+    public void ButtonCombinationsRewardTheFirstMatchAndResetOnAWrongOne()
     {
         Engine.Reset("Game");
         PlayerPrefs.SetInt("sound", 1);
@@ -66,7 +66,7 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void J18_CandleCollectionAndRemovalNeedTheirItems()
+    public void CandleCollectionAndRemovalNeedTheirItems()
     {
         Engine.Reset("Game");
         PlayerPrefs.SetInt("sound", 1);
@@ -132,7 +132,7 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void J25_ValidatorsKeepDigitsAndFormatAPhoneNumber()
+    public void ValidatorsKeepDigitsAndFormatAPhoneNumber()
     {
         var digits = ScriptableObject.CreateInstance<TMP_DigitValidator>();
         string text = "";

@@ -21,7 +21,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J1_NewGameShowsTheLoadingScreenThenTheGameScenesAndANewPlayer()
+    public void NewGameShowsTheLoadingScreenThenTheGameScenesAndANewPlayer()
     {
         Engine.Reset(Build);
         Image bar = null;
@@ -81,7 +81,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J2_EnteringASafeZoneSavesScenesPlayerAndDiary()
+    public void EnteringASafeZoneSavesScenesPlayerAndDiary()
     {
         var p = SavedGame(out var zone, 4, 2);
 
@@ -108,7 +108,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J3_LoadingRestoresScenesPlayerPoseAndDiaryAndAMissingSaveChangesNothing()
+    public void LoadingRestoresScenesPlayerPoseAndDiaryAndAMissingSaveChangesNothing()
     {
         var saved = SavedGame(out _, 4, 2);
         Vector3 at = saved.go.transform.position;
@@ -139,7 +139,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J4_MenuQuitAndGameOverGoBackToTheMainMenu()
+    public void MenuQuitAndGameOverGoBackToTheMainMenu()
     {
         Engine.Reset(Build);
         SceneManager.LoadScene(3);
@@ -175,7 +175,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J10_APickedItemStaysHiddenWhenItsSceneLoadsAgain()
+    public void APickedItemStaysHiddenWhenItsSceneLoadsAgain()
     {
         Engine.Reset(Build);
         var hud = World.Inventory();
@@ -203,7 +203,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J22_FloorsLoadAndUnloadScenesAndALoadingAreaMovesThePlayer()
+    public void FloorsLoadAndUnloadScenesAndALoadingAreaMovesThePlayer()
     {
         Engine.Reset(Build);
         World.Inventory();

@@ -5,7 +5,7 @@ using Xunit;
 public class SettingsTests
 {
     [Fact]
-    public void J5_SoundSettingsStoreTheTogglesAndScaleTheVolumes()
+    public void SoundSettingsStoreTheTogglesAndScaleTheVolumes()
     {
         Engine.Reset("Main Menu");
         var torchObj = World.Make("Torches");
@@ -60,7 +60,7 @@ public class SettingsTests
     }
 
     [Fact]
-    public void J5_SavedSettingsAreReadBackAndMusicOffStaysSilent()
+    public void SavedSettingsAreReadBackAndMusicOffStaysSilent()
     {
         Engine.Reset("Main Menu");
         PlayerPrefs.SetInt("music", 0);
@@ -86,7 +86,7 @@ public class SettingsTests
     }
 
     [Fact]
-    public void J6_GraphicsSettingsAndTheFpsCounter()
+    public void GraphicsSettingsAndTheFpsCounter()
     {
         Engine.Reset("Main Menu");
         var fps = World.Make("FPS", active: true);
@@ -120,7 +120,7 @@ public class SettingsTests
     }
 
     [Fact]
-    public void J7_KeyBindingsKeepSavedKeysAndRefuseReservedOrTakenOnes()
+    public void KeyBindingsKeepSavedKeysAndRefuseReservedOrTakenOnes()
     {
         Engine.Reset("Main Menu");
         PlayerPrefs.SetString("Corsa", "R");

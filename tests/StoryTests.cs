@@ -18,7 +18,7 @@ public class StoryTests
     });
 
     [Fact]
-    public void J17_ADialogueFilePlaysTimedLinesAndWaitsForAChoice()
+    public void ADialogueFilePlaysTimedLinesAndWaitsForAChoice()
     {
         var culture = CultureInfo.CurrentCulture;
         CultureInfo.CurrentCulture = new CultureInfo("it-IT"); // the file's 1.5 s stays 1.5 where commas are decimal
@@ -76,7 +76,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void J17_TheOldDialogueShowsTimedLinesTakesClicksAndGivesControlBack()
+    public void TheOldDialogueShowsTimedLinesTakesClicksAndGivesControlBack()
     {
         Engine.Reset(Build);
         PlayerPrefs.SetInt("sound", 1);
@@ -128,7 +128,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void J21_TheTutorialCutsceneGhostDoorAndEnding()
+    public void TheTutorialCutsceneGhostDoorAndEnding()
     {
         Engine.Reset(Build);
         var hud = World.Inventory();
@@ -202,7 +202,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void J21_LookAtTurnsThePlayerAndCameraTowardItsTarget()
+    public void LookAtTurnsThePlayerAndCameraTowardItsTarget()
     {
         Engine.Reset(Build);
         World.Inventory();
